@@ -5,5 +5,7 @@ public class LoadingGameCenterManager : MonoBehaviour
 {
 	void Start()
 	{
+		if(!GameCenterBinding.isPlayerAuthenticated())
+			GameCenterBinding.authenticateLocalPlayer();
 	}
 }
