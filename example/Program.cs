@@ -208,7 +208,7 @@ public static class Program
 			if (words.Length == 0)
 				continue;
 			try { Run(words); }
-			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is InvalidCastException)
+			catch (Exception e)
 			{
 				Console.WriteLine("cannot " + line + ": " + e.Message);
 			}
