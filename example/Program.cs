@@ -287,13 +287,13 @@ public static class Program
 			UIManager.Tap(control);
 	}
 
-	/// <summary>A scene object's collider (as a trigger entry passes it) or the object, else a number or text.</summary>
+	/// <summary>A scene object's collider, as a trigger entry passes it, else a number or text.</summary>
 	static object Argument(string word)
 	{
 		GameObject go = GameObject.Find(word);
 		int whole;
 		if (go != null)
-			return (object)go.GetComponent<Collider>() ?? go;
+			return go.GetComponent<Collider>();
 		if (int.TryParse(word, out whole))
 			return whole;
 		float number;

@@ -47,8 +47,7 @@ public class UIButton : AutoSpriteControlBase
 	{
 		NORMAL,
 		OVER,
-		ACTIVE,
-		DISABLED
+		ACTIVE
 	}
 
 	public CONTROL_STATE controlState;
