@@ -343,6 +343,9 @@ public class AchievementManager : MonoBehaviour
                 {
                     key = "Achievement_" + achievement.id + "_HasComplete";
                     PlayerPrefs.SetInt(key, 1);
+                    // A reported partial progress is not the completion, so Start re-sends it
+                    // until the completion itself is reported.
+                    SaveTheReportData(achievement.id, 0);
                 }
                 ReportAchievment(achievement, achievement.percentage);
             }

@@ -199,7 +199,7 @@ public class UIGamepadManager : MonoBehaviour {
 		}
 		
 		// The old control loses its hover only after the new one has it.
-		if (prevControl!=null)
+		if (prevControl!=null && prevControl!=controlToHover)
 			RemoveHoverFrom(prevControl);
 	}
 	   
@@ -240,12 +240,13 @@ public class UIGamepadManager : MonoBehaviour {
         
         if (control is UIButton) {
             UIButton button = (UIButton) control;
-            // Repeat buttons get PRESS now and RELEASE on Fire1 up (see ReleaseButton), so they
-            // can repeat while held.
+            // Repeat buttons get PRESS now and RELEASE when Fire1 or the hotkey goes up (see
+            // ReleaseButton), so they can repeat while held.
             if (button.repeat) {
                 ptr.Reset(0);
                 ptr.evt = POINTER_INFO.INPUT_EVENT.PRESS;
                 button.OnInput(ptr);
+                pressedButton = button;
             }
             else {
                 StartCoroutine(SendTAP_WithFakedDelay(invokeDelayOnTap, button));
@@ -265,7 +266,11 @@ public class UIGamepadManager : MonoBehaviour {
         }
 	}
 	
+	// The repeat button that got PRESS, released even if focus moved away meanwhile.
+	UIButton pressedButton;
+
 	void ReleaseButton(UIButton button) {
+		pressedButton = null;
 		ptr.Reset(0);
 		ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
 		button.OnInput(ptr);
@@ -320,7 +325,8 @@ public class UIGamepadManager : MonoBehaviour {
 			// if we couldn't find any active control i.e.it's a new scene,
 			// let's go with whatever UIGamepadCompass in the scene
 			activeCompass = (UIGamepadCompass) (FindObjectOfType(typeof(UIGamepadCompass)));
-			HoverFocusTo(activeCompass.gameObject);
+			if (activeCompass!=null)
+				HoverFocusTo(activeCompass.gameObject);
 		}
 	}
 
@@ -356,7 +362,7 @@ public class UIGamepadManager : MonoBehaviour {
 		} else if (useGamepadIfAvailable) {
 			// not in mouse mode, so use gamepad after any input
 			if (Input.GetAxis("Horizontal")!=0 || Input.GetAxis("Vertical")!=0) {
-				if (activeControl==null)
+				if (activeControl==null && firstHoverObject!=null)
 					activeControl=firstHoverObject.GetComponent<AutoSpriteControlBase>();
 				useGamepad=true;
 			}
@@ -377,13 +383,17 @@ public class UIGamepadManager : MonoBehaviour {
             {
                 if (Input.GetButtonDown(hotkeys[i].trigger)) {
                     HandleTap(hotkeys[i].control);
+                } else if (Input.GetButtonUp(hotkeys[i].trigger) && pressedButton!=null && hotkeys[i].control==pressedButton) {
+                    ReleaseButton(pressedButton);
                 }
             }
 
 			if (Input.GetButtonDown("Fire1")) {
 				HandleTap(activeControl);
 			} else if (Input.GetButtonUp("Fire1")) {
-				if (activeControl is UIButton)
+				if (pressedButton!=null)
+					ReleaseButton(pressedButton);
+				else if (activeControl is UIButton)
 					ReleaseButton((UIButton)activeControl);
 			}
 		}

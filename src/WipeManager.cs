@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Runs a shape wipe between the wipe camera and the main camera. It grows in when the scene starts
@@ -85,6 +86,13 @@ public class WipeManager : MonoBehaviour
 		
 		StartCoroutine (ScreenWipe.use.ShapeWipe(_swap ? _camera1 : _camera2, _swap ? _camera2 : _camera1, 
 		                                         _wipeTime, zoom, shapeMesh, _rotateAmount, curve));
+		StartCoroutine(EndWipe());
+	}
+	
+	// The guard holds until the wipe has run its time, so a second wipe can't overlap it.
+	private IEnumerator EndWipe()
+	{
+		yield return new WaitForSeconds(_wipeTime);
 		_inProgress = false;
 	}
 	

@@ -52,6 +52,7 @@ public class JobTests : GameTest
 	public void LevelSelect_WipesOutAndLoadsLevelASecondLater(string button, string scene)
 	{
 		Open("MainMenu");
+		Engine.Wait(1f);
 
 		Tap(button);
 		Assert.Contains("wipe Shrink from Main Camera to WipeCamera(Clone)", Engine.log);
@@ -157,6 +158,7 @@ public class JobTests : GameTest
 	{
 		Open("TheEnd");
 		Assert.Contains("sound TheEndMusic", Engine.log);
+		Engine.Wait(1f);
 
 		GameObject.Find("EndAnimation").SendMessage("EndOfGame");
 		Assert.Contains("wipe Shrink from Main Camera to WipeCamera(Clone)", Engine.log);

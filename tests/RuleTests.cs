@@ -92,6 +92,22 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void PercentageCompletion_AfterReportedProgress_ResentAtNextStartWhenSignedOut()
+	{
+		PlayerPrefs.SetInt("StopCountTotal", 200);
+		Open("Level_2");
+		Engine.Pause(true);
+		Assert.Contains("Game Center: report 012 50%", Engine.log);
+		GameCenterBinding.signedIn = false;
+		GameManager.Instance.stopCount = 200;
+		Engine.Wait(1f);
+		Assert.Equal(1, PlayerPrefs.GetInt("Achievement_012_HasComplete"));
+
+		Open("Level_3");
+		Assert.Equal(1, Count("Game Center: report 012 100%"));
+	}
+
+	[Fact]
 	public void Credits_ReadOnlyWhenScrolledToTheEndOnCreditsScreen()
 	{
 		Open("MainMenu");
@@ -145,6 +161,15 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void Gamepad_StickTakesMenuOpenedWithNoPad()
+	{
+		Open("MainMenu");
+		Move("Horizontal", 1f);
+		Assert.True(UIGamepadManager.instance.GetIfUsingGamepad());
+		Assert.Equal("LevelButton_2", Hovered());
+	}
+
+	[Fact]
 	public void Gamepad_ListRemembersLastButton_MouseOrTouchTurnsGamepadOff()
 	{
 		Engine.joysticks = new[] { "Pad" };
@@ -178,6 +203,10 @@ public class RuleTests : GameTest
 		Assert.Equal(new[] { "Achievements PRESS", "Achievements RELEASE" }, Engine.log.Where(l => l.StartsWith("Achievements P") || l.StartsWith("Achievements R")));
 		Assert.Contains("Game Center: achievements shown", Engine.log);
 		Assert.Equal(UIButton.CONTROL_STATE.OVER, Get<UIButton>("Achievements").controlState);
+
+		UIGamepadManager.instance.RegisterHotkey("Joy X", Get<UIButton>("Achievements"));
+		Engine.Press("Joy X");
+		Assert.Equal(2, Count("Achievements RELEASE"));
 
 		UIGamepadManager.instance.RegisterHotkey("Joy Y", Get<UIButton>("Yes"));
 		Engine.Press("Joy Y");
