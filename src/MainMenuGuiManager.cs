@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public class MainMenuGuiManager : UnitySingleton<MainMenuGuiManager>
 {	
-	public MainMenuGuiManager.MenuState menuState;
+	public MenuState menuState;
 	
 	public enum MenuState
 	{
@@ -29,7 +29,7 @@ public class MainMenuGuiManager : UnitySingleton<MainMenuGuiManager>
 	
 	void Awake()
 	{
-		menuState = MainMenuGuiManager.MenuState.Default;
+		menuState = MenuState.Default;
 	}
 	
 	/// <summary>
@@ -41,29 +41,29 @@ public class MainMenuGuiManager : UnitySingleton<MainMenuGuiManager>
 	{
 		if (Input.GetButtonDown("Escape"))
 		{
-			if(UnitySingleton<MainMenuGuiManager>.Instance.menuState == MainMenuGuiManager.MenuState.LevelSelection)
+			if(Instance.menuState == MenuState.LevelSelection)
 			{
 				// State is set before the event is raised, so listeners already see the new
 				// screen.
-				menuState = MainMenuGuiManager.MenuState.WorldSelection;
+				menuState = MenuState.WorldSelection;
 				BackToWorldSelection();
 			}
-			else if(UnitySingleton<MainMenuGuiManager>.Instance.menuState == MainMenuGuiManager.MenuState.ResetGame || UnitySingleton<MainMenuGuiManager>.Instance.menuState == MainMenuGuiManager.MenuState.Credits)
+			else if(Instance.menuState == MenuState.ResetGame || Instance.menuState == MenuState.Credits)
 			{
-				menuState = MainMenuGuiManager.MenuState.Options;
+				menuState = MenuState.Options;
 				BackToOptions();
 			}
-			else if(UnitySingleton<MainMenuGuiManager>.Instance.menuState == MainMenuGuiManager.MenuState.WorldSelection || 
-			        UnitySingleton<MainMenuGuiManager>.Instance.menuState == MainMenuGuiManager.MenuState.Options ||
-			        UnitySingleton<MainMenuGuiManager>.Instance.menuState == MainMenuGuiManager.MenuState.GallerySelection)
+			else if(Instance.menuState == MenuState.WorldSelection || 
+			        Instance.menuState == MenuState.Options ||
+			        Instance.menuState == MenuState.GallerySelection)
 			{
-				menuState = MainMenuGuiManager.MenuState.Default;
+				menuState = MenuState.Default;
 				BackToDefault();
 			}
-			else if(UnitySingleton<MainMenuGuiManager>.Instance.menuState == MainMenuGuiManager.MenuState.ImageGallery ||
-			        UnitySingleton<MainMenuGuiManager>.Instance.menuState == MainMenuGuiManager.MenuState.AudioGallery)
+			else if(Instance.menuState == MenuState.ImageGallery ||
+			        Instance.menuState == MenuState.AudioGallery)
 			{
-				menuState = MainMenuGuiManager.MenuState.GallerySelection;
+				menuState = MenuState.GallerySelection;
 				BackToGallerySelection();
 			}
 			
@@ -81,7 +81,7 @@ public class MainMenuGuiManager : UnitySingleton<MainMenuGuiManager>
 		if(OnBackToWorldSelection != null)
 		OnBackToWorldSelection();
 		
-		UnitySingleton<MainMenuSFX>.Instance.PlaySFX();
+		MainMenuSFX.Instance.PlaySFX();
 	}
 	
 	public void BackToDefault()
@@ -89,7 +89,7 @@ public class MainMenuGuiManager : UnitySingleton<MainMenuGuiManager>
 		if(OnBackToDefault != null)
 		OnBackToDefault();
 		
-		UnitySingleton<MainMenuSFX>.Instance.PlaySFX();
+		MainMenuSFX.Instance.PlaySFX();
 	}
 	
 	public void BackToOptions()
@@ -97,7 +97,7 @@ public class MainMenuGuiManager : UnitySingleton<MainMenuGuiManager>
 		if(OnBackToOptions != null)
 		OnBackToOptions();
 		
-		UnitySingleton<MainMenuSFX>.Instance.PlaySFX();
+		MainMenuSFX.Instance.PlaySFX();
 	}
 	
 	public void BackToGallerySelection()
@@ -105,6 +105,6 @@ public class MainMenuGuiManager : UnitySingleton<MainMenuGuiManager>
 		if(OnBackToGallerySelection != null)
 		OnBackToGallerySelection();
 		
-		UnitySingleton<MainMenuSFX>.Instance.PlaySFX();
+		MainMenuSFX.Instance.PlaySFX();
 	}
 }
