@@ -38,8 +38,7 @@ public class Achievement
     {
         get
         {
-            int temp = PlayerPrefs.GetInt("Achievement_" + id.ToString() + "_HasComplete");
-            return temp == 1 ? true : false;
+            return PlayerPrefs.GetInt("Achievement_" + id + "_HasComplete") == 1;
         }
     }
 
@@ -47,8 +46,7 @@ public class Achievement
     {
         get
         {
-            int temp = PlayerPrefs.GetInt("Achievement_" + id.ToString() + "_HasReported");
-            return temp == 1 ? true : false;
+            return PlayerPrefs.GetInt("Achievement_" + id + "_HasReported") == 1;
         }
     }
 
@@ -59,7 +57,7 @@ public class Achievement
     {
         get
         {
-            return PlayerPrefs.GetInt("Achievement_" + id.ToString() + "_Count");
+            return PlayerPrefs.GetInt("Achievement_" + id + "_Count");
         }
     }
 
@@ -74,7 +72,7 @@ public class Achievement
             int temp = 0;
             if (type == AchievementType.Percentage)
             {
-                temp = Mathf.FloorToInt(((float)count / (float)threshold) * 100);
+                temp = Mathf.FloorToInt(((float)count / threshold) * 100);
                 temp = Mathf.Clamp(temp, 0, 100);
             }
             return temp;
@@ -364,7 +362,7 @@ public class AchievementManager : MonoBehaviour
 
     void SendReport(Achievement achievement, int percentage)
     {
-        GameCenterBinding.reportAchievement(achievement.id, (float)percentage);
+        GameCenterBinding.reportAchievement(achievement.id, percentage);
     }
 
     void GetAchievementStates()

@@ -13,9 +13,8 @@ public class IntroAudioManager : MonoBehaviour
 	
 	void Awake()
 	{
-		int _enableMusicInt = PlayerPrefs.GetInt("MuteMusic", 0);
 		// A MuteMusic of 0, or no key at all, means music plays; any other value mutes it.
-		_enableMusic = _enableMusicInt == 0 ? true : false;
+		_enableMusic = PlayerPrefs.GetInt("MuteMusic", 0) == 0;
 		
 		_source = gameObject.AddComponent<AudioSource>();
 		

@@ -89,14 +89,10 @@ public class IntroManager : MonoBehaviour
 	
 	private bool JoyButtonDown(string buttonName)
 	{
-		bool result = false;
 		// "Y" reads the Input Manager button "Joy Y", which must be defined or GetButtonDown
 		// throws.
 		string _buttonName = "Joy " + buttonName;
 		
-		if(Input.GetButtonDown(_buttonName))
-		result = true;
-		
-		return result;
+		return Input.GetButtonDown(_buttonName);
 	}
 }

@@ -11,8 +11,7 @@ public class Intro_GA_CustomEvents : MonoBehaviour {
 	
 	void Awake()
 	{
-		int _hasSeenIntroInt = PlayerPrefs.GetInt("HasSeenIntro", 0);
-		_hasSeenIntro = _hasSeenIntroInt == 0 ? false : true;
+		_hasSeenIntro = PlayerPrefs.GetInt("HasSeenIntro", 0) != 0;
 	}
 	
 	void OnEnable()

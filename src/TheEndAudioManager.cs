@@ -15,8 +15,7 @@ public class TheEndAudioManager : MonoBehaviour
 	
 	void Awake()
 	{
-		int _enableMusicInt = PlayerPrefs.GetInt("MuteMusic", 0);
-		_enableMusic = _enableMusicInt == 0 ? true : false;
+		_enableMusic = PlayerPrefs.GetInt("MuteMusic", 0) == 0;
 		
 		_source = gameObject.AddComponent<AudioSource>();
 		

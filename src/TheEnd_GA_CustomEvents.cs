@@ -6,8 +6,7 @@ public class TheEnd_GA_CustomEvents : MonoBehaviour
 	
 	void Awake()
 	{
-		int _hasFinishBeforeInt = PlayerPrefs.GetInt("HasFinishBefore", 0);
-		_hasFinishBefore = _hasFinishBeforeInt == 0 ? false : true;
+		_hasFinishBefore = PlayerPrefs.GetInt("HasFinishBefore", 0) != 0;
 	}
 	
 	/// <summary>
